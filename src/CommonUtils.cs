@@ -6,6 +6,7 @@ using System.IO;
 using System.Management;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Net.Security;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -408,7 +409,24 @@ namespace MELVINO
         /// <returns>是否成功</returns>
         public static bool ConnectToServer(string Server_IP, int PortNumber)
         {
-            return true;
+            try
+            {
+                using (TcpClient client = new TcpClient())
+                {
+                    // 3秒内未建立TCP连接视为无法连接
+                    if (client.ConnectAsync(Server_IP, PortNumber).Wait(3000))
+                    {
+                        return true;
+                    }
+                    Log("ConnectToServer：连接超时，端口号【" + PortNumber + "】");
+                    return false;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log("ConnectToServer：" + (ex.InnerException ?? ex).Message + "，端口号【" + PortNumber + "】");
+                return false;
+            }
         }
 
         /// <summary>

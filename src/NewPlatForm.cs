@@ -264,7 +264,6 @@ namespace MELVINO
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 Label_TiShi.Text = "正在激活Office中，请稍后...";
-                Button_Office.Enabled = false;
                 Application.DoEvents();
                 //先检测是否符合条件，然后走API
 
@@ -307,6 +306,8 @@ namespace MELVINO
                         }
                         break;
                 }
+                //激活按钮变灰
+                Button_Office.Enabled = false;
                 #endregion
 
                 #region 检查编号返回None 说明不存在Office常规安装路径
@@ -473,8 +474,8 @@ namespace MELVINO
                     Button_Office.Enabled = true;
                 }
             });
-            // This runs right after the task is queued, not after it finishes, so the button is
-            // enabled again while activation may still be running.
+            // This runs right after the task is queued, not after it finishes; the task disables
+            // the button only once the input checks have passed.
             Button_Office.Enabled = true;
         }
 
@@ -485,7 +486,7 @@ namespace MELVINO
         {
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                // Unlike the Office handler, the Windows button is disabled only after the input
+                // As in the Office handler, the Windows button is disabled only after the input
                 // checks pass.
                 Label_TiShi.Text = "正在激活Windows中，请稍后...";
                 Application.DoEvents();
