@@ -670,18 +670,18 @@ namespace MELVINO
                 {
                     if (process.Start())//开始进程
                     {
+                        StreamWriter sw = process.StandardInput;
+                        sw.WriteLine(command[0]);
+                        sw.WriteLine(command[1]);
+                        sw.Close();
                         if (seconds == 0)
                         {
                             process.WaitForExit();
                         }
                         else
                         {
-                            process.WaitForExit(seconds);
+                            process.WaitForExit(seconds * 1000);
                         }
-                        StreamWriter sw = process.StandardInput;
-                        sw.WriteLine(command[0]);
-                        sw.WriteLine(command[1]);
-                        sw.Close();
                         output = process.StandardOutput.ReadToEnd();
                     }
                 }

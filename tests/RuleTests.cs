@@ -167,6 +167,14 @@ namespace MELVINO.Tests
         }
 
         [Fact]
+        public void ExecuteWritesTheCommandsBeforeWaitingForCmd()
+        {
+            var run = System.Threading.Tasks.Task.Run(() => CommonUtils.Execute(new[] { "wmic os get caption", "" }, 0));
+            Assert.True(run.Wait(10000));
+            Assert.Contains(System.Environment.GetEnvironmentVariable("CAPTION"), run.Result);
+        }
+
+        [Fact]
         public void ExeCmdMasksTheKmsAddressAndThePath()
         {
             // The folder also shows in cmd.exe's prompt, outside the echoed command line.
