@@ -717,7 +717,7 @@ namespace MELVINO
                 {
                     // SecurityProtocol is a process-wide setting, so it affects every later HTTPS
                     // request in the application, not only this one.
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 }
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();

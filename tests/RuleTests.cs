@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -172,6 +173,16 @@ namespace MELVINO.Tests
             var run = System.Threading.Tasks.Task.Run(() => CommonUtils.Execute(new[] { "wmic os get caption", "" }, 0));
             Assert.True(run.Wait(10000));
             Assert.Contains(System.Environment.GetEnvironmentVariable("CAPTION"), run.Result);
+        }
+
+        [Fact]
+        public void HttpsRequestsOfferOnlyTls12()
+        {
+            using (Host.Open("Windows 10 Pro"))
+            {
+                Assert.Equal("", CommonUtils.GetHttpResponse("https://127.0.0.1:" + Host.FreePort() + "/", 3000));
+                Assert.Equal(SecurityProtocolType.Tls12, ServicePointManager.SecurityProtocol);
+            }
         }
 
         [Fact]
