@@ -308,13 +308,15 @@ namespace MELVINO
                 string workDirector = String.Format(@"D:\BizMap\");
                 p = new Process();
                 p.StartInfo.WorkingDirectory = workDirector;
-                p.StartInfo.FileName = "test.bat";
+                p.StartInfo.FileName = workDirector + "test.bat";
                 p.StartInfo.Arguments = String.Format("10");
+                p.StartInfo.UseShellExecute = false;
+                p.StartInfo.RedirectStandardOutput = true;
                 p.Start();
-                p.WaitForExit();
                 StreamReader streamReader = p.StandardOutput;
-                p.Close();
                 result = streamReader.ReadToEnd().Trim();
+                p.WaitForExit();
+                p.Close();
                 streamReader.Close();
 
             }
