@@ -631,9 +631,7 @@ namespace MELVINO
                                                     //说明Windows 程序运行目录里面存在激活文件
                                                     Activation_file_path = this.GetType().Assembly.Location.Remove(this.GetType().Assembly.Location.LastIndexOf(@"\")) + @"\slmgr1.vbs";
                                                     CommonUtils.Log("在本地客户端没有找到激活文件，但是在程序运行的目录找找到了备用激活文件");
-                                                    // No port is passed here, so the default 1688 is
-                                                    // used, whatever port the platform returned.
-                                                    Label_TiShi.Text = JiHuo_Windows(Activation_file_path, KMS_Server_IP, "Server");
+                                                    Label_TiShi.Text = JiHuo_Windows(Activation_file_path, KMS_Server_IP, "Server", KMS_PortNumber);
                                                     Button_Windows.Enabled = true;
                                                     return;
                                                 }
@@ -758,9 +756,7 @@ namespace MELVINO
                                                         //说明Windows 程序运行目录里面存在激活文件
                                                         Activation_file_path = this.GetType().Assembly.Location.Remove(this.GetType().Assembly.Location.LastIndexOf(@"\")) + @"\slmgr1.vbs";
                                                         CommonUtils.Log("在本地客户端没有找到激活文件，但是在程序运行的目录找找到了备用激活文件");
-                                                        // As in the Server branch, the fallback call drops
-                                                        // the parsed port, so 1688 is used.
-                                                        Label_TiShi.Text = JiHuo_Windows(Activation_file_path, KMS_Server_IP, "Windows Client");
+                                                        Label_TiShi.Text = JiHuo_Windows(Activation_file_path, KMS_Server_IP, "Windows Client", KMS_PortNumber);
                                                         Button_Windows.Enabled = true;
                                                         return;
                                                     }
