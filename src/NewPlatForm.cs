@@ -616,7 +616,7 @@ namespace MELVINO
                                             if (fi.Attributes.ToString() != "-1")
                                             {
                                                 //说明Windows c:/Windows/系统文件里面存在激活文件
-                                                Activation_file_path = @"C:\Windows\System32\slmgr1.vbs";
+                                                Activation_file_path = @"C:\Windows\System32\slmgr.vbs";
                                                 CommonUtils.Log("已经在客户端本地找到激活文件");
                                                 Label_TiShi.Text = JiHuo_Windows(Activation_file_path, KMS_Server_IP, "Server", KMS_PortNumber);
                                                 Button_Windows.Enabled = true;
@@ -741,7 +741,7 @@ namespace MELVINO
                                                 if (fi.Attributes.ToString() != "-1")
                                                 {
                                                     //说明Windows c:/Windows/系统文件里面存在激活文件
-                                                    Activation_file_path = @"C:\Windows\System32\slmgr1.vbs";
+                                                    Activation_file_path = @"C:\Windows\System32\slmgr.vbs";
                                                     CommonUtils.Log("已经在客户端本地找到激活文件");
                                                     Label_TiShi.Text = JiHuo_Windows(Activation_file_path, KMS_Server_IP, "Windows Client", KMS_PortNumber);
                                                     Button_Windows.Enabled = true;
@@ -894,15 +894,17 @@ namespace MELVINO
                 bool Ping_Server_Result = CommonUtils.ConnectToServer(KMS_IP, KMS_Port1);
                 if (Ping_Server_Result == true)
                 {
-                    // Drops the file name so that the later "cd /d" lands in the folder holding
-                    // the script. A path with no '\' makes LastIndexOf return -1 and Remove throw.
+                    // Splits the path into the script's name and its folder, so that "cd /d" lands
+                    // in the folder and cscript runs that script there. A path with no '\' makes
+                    // LastIndexOf return -1 and Remove throw.
+                    string JiHuo_File_Name = JiHuo_File_Path.Substring(JiHuo_File_Path.LastIndexOf(@"\") + 1);
                     JiHuo_File_Path = JiHuo_File_Path.Remove(JiHuo_File_Path.LastIndexOf(@"\"));
                     //①设置KMS服务器
-                    string SET_KMSServerIP_JG = CommonUtils.ExeCmd(@"cscript %SystemRoot%\system32\slmgr.vbs /skms " + KMS_Server_IP + ":" + KMS_Port);
+                    string SET_KMSServerIP_JG = CommonUtils.ExeCmd("cd /d " + JiHuo_File_Path + " & cscript " + JiHuo_File_Name + " /skms " + KMS_Server_IP + ":" + KMS_Port);
                     CommonUtils.Log("SET_KMSServerIP_JG【" + SET_KMSServerIP_JG + "】");
 
                     //至此Windows 系统激活准备就绪② 开始进行激活操作
-                    string JH_Windows_JG = CommonUtils.ExeCmd("cd /d " + JiHuo_File_Path + " & cscript slmgr.vbs -ato");
+                    string JH_Windows_JG = CommonUtils.ExeCmd("cd /d " + JiHuo_File_Path + " & cscript " + JiHuo_File_Name + " -ato");
                     CommonUtils.Log("JH_Windows_JG【" + JH_Windows_JG + "】");
                     // This text appears when the script host cannot open the script file. It is
                     // mapped to a fixed code for both the label and the reported debug text.

@@ -66,7 +66,7 @@ namespace MELVINO.Tests
             File.Delete(Host.CmdState);
             using (var form = Host.Open("Windows 10 Pro"))
             {
-                Assert.Equal("激活失败，\r\nKMS服务器地址无效", form.JiHuo_Windows(@"C:\Windows\System32\slmgr1.vbs", "127.0.0.1&calc", "Windows Client"));
+                Assert.Equal("激活失败，\r\nKMS服务器地址无效", form.JiHuo_Windows(@"C:\Windows\System32\slmgr.vbs", "127.0.0.1&calc", "Windows Client"));
                 Assert.Equal("激活失败，\r\nKMS服务器地址无效", form.JiHuo_Office(OsppPath, "127.0.0.1", "Office 2016", "1688 /act"));
             }
             Assert.False(File.Exists(Host.CmdState));
@@ -111,7 +111,7 @@ namespace MELVINO.Tests
                 foreach (var name in windows)
                 {
                     windowsName.SetValue(form, name.Key);
-                    form.JiHuo_Windows(@"C:\Windows\System32\slmgr1.vbs", "127.0.0.1", name.Key.Contains("Server") ? "Server" : "Windows Client");
+                    form.JiHuo_Windows(@"C:\Windows\System32\slmgr.vbs", "127.0.0.1", name.Key.Contains("Server") ? "Server" : "Windows Client");
                     Assert.Equal(name.Value, Host.LastRecord(Host.Records)["product_flag"]);
                 }
                 foreach (var name in office)
