@@ -474,9 +474,6 @@ namespace MELVINO
                     Button_Office.Enabled = true;
                 }
             });
-            // This runs right after the task is queued, not after it finishes; the task disables
-            // the button only once the input checks have passed.
-            Button_Office.Enabled = true;
         }
 
         #endregion
