@@ -446,6 +446,13 @@ namespace MELVINO
                                         return;
                                     }
                                 }
+                                else
+                                {
+                                    //备用激活文件没有提取成功
+                                    Label_TiShi.Text = "激活失败，\r\n文件缺失未找到激活文件";
+                                    Button_Office.Enabled = true;
+                                    return;
+                                }
                             }
                         }
                         else
@@ -1213,6 +1220,11 @@ namespace MELVINO
             catch (Exception ex)
             {
                 CommonUtils.Log("JiHuo_Office【" + ex.Message + "】");
+                // An error before any result was set shows as a failure, not as an empty label.
+                if (jg == string.Empty)
+                {
+                    jg = "激活失败:PTF00002";
+                }
             }
             return jg;
         }
