@@ -654,7 +654,7 @@ namespace MELVINO
         {
             string output = ""; //输出字符串
             // command[0] and command[1] are written as two separate lines to cmd.exe's standard
-            // input. Any exception is swallowed, and the method returns "".
+            // input. Any exception is logged, and the method returns "".
             if (command[0] != null && !command[0].Equals(""))
             {
                 Process process = new Process();//创建进程对象
@@ -687,8 +687,9 @@ namespace MELVINO
                         output = process.StandardOutput.ReadToEnd();
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Log("Execute：" + ex.Message);
                 }
                 finally
                 {
