@@ -460,12 +460,15 @@ namespace MELVINO
                 {
                     // The first Uninstall entry whose DisplayName contains "Microsoft Office" is
                     // taken, and any later Office entries are ignored.
-                    if (reg.OpenSubKey(subkeyNames2[i]).GetValue("DisplayName") != null)
+                    using (RegistryKey entry = reg.OpenSubKey(subkeyNames2[i]))
                     {
-                        if (reg.OpenSubKey(subkeyNames2[i]).GetValue("DisplayName").ToString().Contains("Microsoft Office"))
+                        if (entry.GetValue("DisplayName") != null)
                         {
-                            OfficeVersionName = reg.OpenSubKey(subkeyNames2[i]).GetValue("DisplayName").ToString();
-                            break;//跳出for循环  
+                            if (entry.GetValue("DisplayName").ToString().Contains("Microsoft Office"))
+                            {
+                                OfficeVersionName = entry.GetValue("DisplayName").ToString();
+                                break;//跳出for循环  
+                            }
                         }
                     }
                 }
@@ -616,6 +619,7 @@ namespace MELVINO
                             }
                         }
                     }
+                    key1.Close();
                     if (Exists_OSPP == true)
                     {
                         break;//跳出for循环  
