@@ -325,7 +325,7 @@ namespace MELVINO
 
                 catch (Exception)
                 {
-                    Label_TiShi.Text = "错误：PTF00001\r\n,请到学校软件正版化平台常见问题查看解决方式。";
+                    Label_TiShi.Text = "错误：PTF00001\r\n" + CommonUtils.Question;
                     return;
                 }
                 #endregion
@@ -417,15 +417,15 @@ namespace MELVINO
                             {
                                 //在当前客户端没有找到激活文件
                                 //将预存的激活文件保存到客户端
-                                locationPath = this.WinFormPath + "\\KMS日志\\OSPP.VBS";
+                                locationPath = this.WinFormPath + CommonUtils.ospp_file;
                                 // The embedded OSPP.VBS is written into the log folder under the
                                 // working directory. It is used only when the installed copy is
                                 // missing.
-                                bool save_vbs_Result = CommonUtils.ExtractResFile("MELVINO.app.OSPP.VBS", locationPath); //提取备用激活文件到当前程序的运行目录下
+                                bool save_vbs_Result = CommonUtils.ExtractResFile(CommonUtils.resFile, locationPath); //提取备用激活文件到当前程序的运行目录下
                                 if (save_vbs_Result == true)
                                 {
                                     //传送备用激活文件到用户端成功
-                                    fi = new FileInfo(this.WinFormPath + "\\KMS日志\\OSPP.VBS");
+                                    fi = new FileInfo(locationPath);
                                     if (fi.Attributes.ToString() != "-1")
                                     {
                                         //说明程序运行目录里面存在激活文件
