@@ -113,7 +113,6 @@ namespace MELVINO
         {
             BufferedStream inStream = null;
             FileStream outStream = null;
-            bool result = true;
             try
             {
                 Assembly asm = Assembly.GetExecutingAssembly();
@@ -142,7 +141,7 @@ namespace MELVINO
                 if (inStream != null)
                     inStream.Close();
             }
-            return result;
+            return true;
         }
 
         /// <summary>
@@ -228,7 +227,6 @@ namespace MELVINO
                 }
             }
 
-            string result = string.Empty;
             using (var p = new Process { StartInfo = { FileName = "cmd.exe", UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true } })
             {
                 p.Start();
@@ -439,7 +437,6 @@ namespace MELVINO
         {
             try
             {
-                RegistryKey key2 = Registry.LocalMachine;
                 string key = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall";
                 RegistryKey reg;
                 // Reads the Uninstall list through the registry view that matches Windows_WeiShu,
@@ -587,8 +584,6 @@ namespace MELVINO
 
             try
             {
-                RegistryKey UpgradeCodes = Registry.LocalMachine;
-                UpgradeCodes = UpgradeCodes.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer");
                 key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Components";
                 SoftwareLM = SoftwareLM.OpenSubKey(key);
                 string[] subkeyNames = SoftwareLM.GetSubKeyNames();
@@ -597,8 +592,7 @@ namespace MELVINO
                 for (int i = SoftwareLM.SubKeyCount - 1; i >= 0; i--)
                 {
                     string OneKeyPath = key + @"\" + subkeyNames[i];
-                    RegistryKey key1 = Registry.LocalMachine;
-                    key1 = key1.OpenSubKey(OneKeyPath);
+                    RegistryKey key1 = Registry.LocalMachine.OpenSubKey(OneKeyPath);
                     String[] subkeyNames1 = key1.GetValueNames();
                     bool Exists_OSPP = false;
                     for (int j = 0; j < subkeyNames1.Length; j++)
@@ -713,7 +707,6 @@ namespace MELVINO
         {
             try
             {
-                Encoding encoding = Encoding.UTF8;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Method = "GET";
                 request.ContentType = "text/html;charset=UTF-8";
@@ -732,17 +725,14 @@ namespace MELVINO
                 string retString = myStreamReader.ReadToEnd();
                 myStreamReader.Close();
                 myResponseStream.Close();
-
-                var strResult = retString;
-                return strResult;
+                return retString;
             }
             catch (Exception ex)
             {
                 // Failures are logged together with the URL and returned as "", so callers cannot
                 // tell an empty body from an error.
                 Log("GetHttpResponse：" + ex.Message + "url：" + url);
-                var strResult = "";
-                return strResult;
+                return "";
             }
         }
 

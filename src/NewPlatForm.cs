@@ -129,7 +129,7 @@ namespace MELVINO
             #region 获取操作系统的计算机名，版本系统等相关信息
             try
             {
-                if (Environment.Is64BitOperatingSystem != false)
+                if (Environment.Is64BitOperatingSystem)
                 {
                     CommonUtils.Windows_WeiShu = "64位";
                 }
@@ -197,11 +197,8 @@ namespace MELVINO
             //获取网络MAC地址
             try
             {
-                ManagementClass mc;
-                ManagementObjectCollection moc;
-
-                mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-                moc = mc.GetInstances();
+                ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
+                ManagementObjectCollection moc = mc.GetInstances();
 
                 foreach (ManagementObject mo in moc)
                 {
@@ -213,8 +210,6 @@ namespace MELVINO
                         break;
                     }
                 }
-                moc = null;
-                mc = null;
                 CommonUtils.Log("已获取到当前客户端的网络Mac地址为【" + mac + "】");
 
             }
@@ -584,10 +579,7 @@ namespace MELVINO
                                             Button_Windows.Enabled = true;
                                             return;
                                         }
-                                        string API_KMS_Server_IP = KMS_Server_IP;
-                                        string API_msg = msg;
-
-                                        CommonUtils.Log("激活Windows Server校验用户身份调用API返回值是：msg【" + API_msg + "】KMS服务器IP地址【" + CommonUtils.Encrypt_DES(API_KMS_Server_IP, Log_Key) + "】");
+                                        CommonUtils.Log("激活Windows Server校验用户身份调用API返回值是：msg【" + msg + "】KMS服务器IP地址【" + CommonUtils.Encrypt_DES(KMS_Server_IP, Log_Key) + "】");
 
                                         string KMS_PortNumber = "1688";
 
@@ -715,10 +707,7 @@ namespace MELVINO
                                         if (msg != null)
                                         {
                                             Label_TiShi.Text = "正在激活Windows中，请稍后...";
-                                            string API_KMS_Server_IP = KMS_Server_IP;
-                                            string API_msg = msg;
-
-                                            CommonUtils.Log("激活Windows 校验用户身份调用API接口返回值是：msg【" + API_msg + "】KMS服务器IP地址信息【" + CommonUtils.Encrypt_DES(API_KMS_Server_IP, Log_Key) + "】");
+                                            CommonUtils.Log("激活Windows 校验用户身份调用API接口返回值是：msg【" + msg + "】KMS服务器IP地址信息【" + CommonUtils.Encrypt_DES(KMS_Server_IP, Log_Key) + "】");
 
                                             string KMS_PortNumber = "1688";
 
