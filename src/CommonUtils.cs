@@ -199,20 +199,20 @@ namespace MELVINO
         /// <returns></returns>
         public static string ExeCmd(string cmd)
         {
-            string OlderKMSServerIP = string.Empty;
+            string KMSServerIP = string.Empty;
             string BizMapPath = string.Empty;
 
             // The +5 skips "skms" (4 characters) plus the following space. Everything after that,
             // to the end of the command, is treated as the server value to mask in the output.
             if (cmd.Contains("skms"))
             {
-                OlderKMSServerIP = cmd.Remove(0, cmd.IndexOf("skms") + 5);
+                KMSServerIP = cmd.Remove(0, cmd.IndexOf("skms") + 5);
             }
             // The +7 skips "sethst" (6 characters) plus one space. If both keywords appear, this
             // later match wins.
             if (cmd.Contains("sethst"))
             {
-                OlderKMSServerIP = cmd.Remove(0, cmd.IndexOf("sethst") + 7);
+                KMSServerIP = cmd.Remove(0, cmd.IndexOf("sethst") + 7);
             }
             // The path runs from just after "cd /d " up to the first "&". One trailing space is
             // dropped, so "cd /d D:\x &..." yields "D:\x". A "cd /d " with no "&" after it makes
@@ -246,11 +246,11 @@ namespace MELVINO
                 }
                 // The server value and the path are masked separately because they can also show
                 // up in the command's own output, not only in the echoed line.
-                if (OlderKMSServerIP != string.Empty)
+                if (KMSServerIP != string.Empty)
                 {
-                    if (output.Contains(OlderKMSServerIP))
+                    if (output.Contains(KMSServerIP))
                     {
-                        output = output.Replace(OlderKMSServerIP, Encrypt_DES(OlderKMSServerIP, Log_Key));
+                        output = output.Replace(KMSServerIP, Encrypt_DES(KMSServerIP, Log_Key));
                     }
                 }
                 if (BizMapPath != string.Empty)
@@ -452,12 +452,12 @@ namespace MELVINO
                 }
 
                 reg = reg.OpenSubKey(key);
-                string[] subkeyNames2 = reg.GetSubKeyNames();
+                string[] subkeyNames = reg.GetSubKeyNames();
                 for (int i = 0; i < reg.SubKeyCount; i++)
                 {
                     // The first Uninstall entry whose DisplayName contains "Microsoft Office" is
                     // taken, and any later Office entries are ignored.
-                    using (RegistryKey entry = reg.OpenSubKey(subkeyNames2[i]))
+                    using (RegistryKey entry = reg.OpenSubKey(subkeyNames[i]))
                     {
                         if (entry.GetValue("DisplayName") != null)
                         {
@@ -579,25 +579,25 @@ namespace MELVINO
         /// <returns>返回数组，0代表是否成功，1代表操作结果</returns>
         public static string[] Get_OfficeOSPPVBS_FilePath()
         {
-            RegistryKey SoftwareLM = Registry.LocalMachine;
+            RegistryKey ComponentsKey = Registry.LocalMachine;
             string key = string.Empty;
 
             try
             {
                 key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Components";
-                SoftwareLM = SoftwareLM.OpenSubKey(key);
-                string[] subkeyNames = SoftwareLM.GetSubKeyNames();
+                ComponentsKey = ComponentsKey.OpenSubKey(key);
+                string[] subkeyNames = ComponentsKey.GetSubKeyNames();
                 // Walks the component keys from last to first and stops at the first value naming
                 // OSPP.VBS whose attributes do not read as -1.
-                for (int i = SoftwareLM.SubKeyCount - 1; i >= 0; i--)
+                for (int i = ComponentsKey.SubKeyCount - 1; i >= 0; i--)
                 {
                     string OneKeyPath = key + @"\" + subkeyNames[i];
-                    RegistryKey key1 = Registry.LocalMachine.OpenSubKey(OneKeyPath);
-                    String[] subkeyNames1 = key1.GetValueNames();
+                    RegistryKey OneKey = Registry.LocalMachine.OpenSubKey(OneKeyPath);
+                    String[] valueNames = OneKey.GetValueNames();
                     bool Exists_OSPP = false;
-                    for (int j = 0; j < subkeyNames1.Length; j++)
+                    for (int j = 0; j < valueNames.Length; j++)
                     {
-                        string valueData = key1.GetValue(subkeyNames1[j]).ToString();
+                        string valueData = OneKey.GetValue(valueNames[j]).ToString();
                         if (valueData.Contains("OSPP.VBS"))
                         {
 
@@ -613,7 +613,7 @@ namespace MELVINO
                             }
                         }
                     }
-                    key1.Close();
+                    OneKey.Close();
                     if (Exists_OSPP == true)
                     {
                         break;//跳出for循环  
@@ -746,10 +746,10 @@ namespace MELVINO
         public static string GetAPI_JieGuo(string APIJieGuo, string JieKouFanHuiCanShu)
         {
             var strResult = string.Empty;
-            JavaScriptSerializer TypeFirst = new JavaScriptSerializer();
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
             // Expects a top-level JSON object. A missing key yields "", and a nested value returns
             // its ToString() form.
-            Dictionary<string, Object> dictionary = TypeFirst.DeserializeObject(APIJieGuo) as Dictionary<string, Object>;
+            Dictionary<string, Object> dictionary = serializer.DeserializeObject(APIJieGuo) as Dictionary<string, Object>;
             if (dictionary.ContainsKey(JieKouFanHuiCanShu))
             {
                 strResult = dictionary[JieKouFanHuiCanShu].ToString();
