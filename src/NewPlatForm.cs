@@ -142,9 +142,9 @@ namespace MELVINO
                 RegistryKey key = Registry.LocalMachine;
                 // CreateSubKey opens the key if it exists. A missing ProductName makes ToString
                 // throw, and the catch leaves WindowsName empty.
-                RegistryKey key5 = key.CreateSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\");
+                RegistryKey currentVersionKey = key.CreateSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\");
 
-                WindowsName = key5.GetValue("ProductName").ToString();
+                WindowsName = currentVersionKey.GetValue("ProductName").ToString();
                 CommonUtils.Log("当前客户端为【" + WindowsName + "】操作系统");
 
                 //Server操作系统
@@ -308,10 +308,10 @@ namespace MELVINO
                 #region 检查编号返回None 说明不存在Office常规安装路径
                 try
                 {
-                    string[] Array1 = CommonUtils.Get_OfficeVersionName();
+                    string[] Office_Message_Version = CommonUtils.Get_OfficeVersionName();
                     // An empty version list means no Office install was found; the button is left
                     // disabled on this return.
-                    if (Array1.Length == 0)
+                    if (Office_Message_Version.Length == 0)
                     {
                         Label_TiShi.Text = "您的电脑未检测到安装Office,请安装后再试。";
                         return;
@@ -327,10 +327,10 @@ namespace MELVINO
                 try
                 {
                     HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(ActivationWindowsClient_Or_Office_Url);
-                    string KMS_IP = objRequest.Address.DnsSafeHost; // IP 地址
-                    int KMS_Port = objRequest.Address.Port; // 端口号
+                    string Platform_IP = objRequest.Address.DnsSafeHost; // IP 地址
+                    int Platform_Port = objRequest.Address.Port; // 端口号
 
-                    CommonUtils.Log("激活Office时，已获取到校验用户身份的平台IP地址【" + KMS_IP + "】端口号【" + KMS_Port + "】");
+                    CommonUtils.Log("激活Office时，已获取到校验用户身份的平台IP地址【" + Platform_IP + "】端口号【" + Platform_Port + "】");
 
                     string yanzheng_api_result = "";
                     string KMS_Server_IP = "";
@@ -545,16 +545,16 @@ namespace MELVINO
                                 if (ActivationWindowsServerUrl != string.Empty)
                                 {
                                     HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(ActivationWindowsServerUrl);
-                                    string KMS_IP = objRequest.Address.DnsSafeHost; // IP 地址
-                                    int KMS_Port = objRequest.Address.Port; // 端口号
+                                    string Platform_IP = objRequest.Address.DnsSafeHost; // IP 地址
+                                    int Platform_Port = objRequest.Address.Port; // 端口号
 
-                                    CommonUtils.Log("获取到校验用户身份的平台IP地址为【" + CommonUtils.Encrypt_DES(KMS_IP, Log_Key) + "】端口号为【" + CommonUtils.Encrypt_DES(KMS_Port.ToString(), Log_Key) + "】");
+                                    CommonUtils.Log("获取到校验用户身份的平台IP地址为【" + CommonUtils.Encrypt_DES(Platform_IP, Log_Key) + "】端口号为【" + CommonUtils.Encrypt_DES(Platform_Port.ToString(), Log_Key) + "】");
                                     //评估是否能访问到校验身份平台
-                                    bool Ping_KMS_Result = CommonUtils.ConnectToServer(KMS_IP, KMS_Port);
+                                    bool Ping_Server_Result = CommonUtils.ConnectToServer(Platform_IP, Platform_Port);
 
                                     string KMS_Server_IP = "";                                        //KMS服务器IP地址
 
-                                    if (Ping_KMS_Result == true)
+                                    if (Ping_Server_Result == true)
                                     {
                                         Label_TiShi.Text = "正在激活Windows Server中，请稍后...";
                                         //连接校验身份平台成功
@@ -594,9 +594,9 @@ namespace MELVINO
 
                                         CommonUtils.Log("经过字符串截取获取到KMS服务器IP地址为【" + CommonUtils.Encrypt_DES(KMS_Server_IP, Log_Key) + "】端口号为【" + CommonUtils.Encrypt_DES(KMS_PortNumber, Log_Key) + "】");
                                         //判断KMS服务器是否可用
-                                        bool Result_PingKmsServer = CommonUtils.ConnectToServer(KMS_Server_IP, int.Parse(KMS_PortNumber));
+                                        bool Ping_KMS_Result = CommonUtils.ConnectToServer(KMS_Server_IP, int.Parse(KMS_PortNumber));
 
-                                        if (Result_PingKmsServer == true)
+                                        if (Ping_KMS_Result == true)
                                         {
                                             Label_TiShi.Text = "正在激活Windows Server中，请稍后...";
                                             CommonUtils.Log("当前客户端Mac地址为【" + mac + "】操作系统为【" + WindowsName + "】，已经和KMS服务器进行连接。开始下一步激活操作");
@@ -672,11 +672,11 @@ namespace MELVINO
                                 if (ActivationWindowsClient_Or_Office_Url != string.Empty)
                                 {
                                     HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(ActivationWindowsClient_Or_Office_Url);
-                                    string KMS_IP = objRequest.Address.DnsSafeHost; // IP 地址
-                                    int KMS_Port = objRequest.Address.Port; // 端口号
+                                    string Platform_IP = objRequest.Address.DnsSafeHost; // IP 地址
+                                    int Platform_Port = objRequest.Address.Port; // 端口号
                                     CommonUtils.Log("已获取到校验用户身份的平台IP地址");
                                     //判断计算机是否能访问校验用户身份的服务器
-                                    bool Ping_Server_Result = CommonUtils.ConnectToServer(KMS_IP, KMS_Port);
+                                    bool Ping_Server_Result = CommonUtils.ConnectToServer(Platform_IP, Platform_Port);
                                     string KMS_Server_IP = "";
                                     if (Ping_Server_Result == true)
                                     {
@@ -880,11 +880,11 @@ namespace MELVINO
             if (ActivationResult_API_Url != string.Empty)
             {
                 HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(ActivationResult_API_Url);
-                string KMS_IP = objRequest.Address.DnsSafeHost; // 校验身份平台API  IP 地址
-                int KMS_Port1 = objRequest.Address.Port; // 端口号
+                string Platform_IP = objRequest.Address.DnsSafeHost; // 校验身份平台API  IP 地址
+                int Platform_Port = objRequest.Address.Port; // 端口号
 
                 //判断是否能访问API计数统计接口
-                bool Ping_Server_Result = CommonUtils.ConnectToServer(KMS_IP, KMS_Port1);
+                bool Ping_Server_Result = CommonUtils.ConnectToServer(Platform_IP, Platform_Port);
                 if (Ping_Server_Result == true)
                 {
                     // Splits the path into the script's name and its folder, so that "cd /d" lands
@@ -976,20 +976,20 @@ namespace MELVINO
                     // The result is always reported to the counting API when it is reachable. The
                     // report's own success or failure only affects the log, never the returned
                     // text.
-                    string APIurl1 = string.Empty;
+                    string api_result = string.Empty;
                     if (WindowsName.Contains("Server"))
                     {
-                        APIurl1 = CommonUtils.GetHttpResponse(ActivationResult_API_Url_Server + "&account=" + TextBox_UserName.Text + "&mac=" + mac + "&ip=" + ip + "&status=" + status + "&product_flag=" + product_flag + "&debug=" + StrDatJG + "&banben=" + WindowsName+ "&ActivationType=Server", 60000);
+                        api_result = CommonUtils.GetHttpResponse(ActivationResult_API_Url_Server + "&account=" + TextBox_UserName.Text + "&mac=" + mac + "&ip=" + ip + "&status=" + status + "&product_flag=" + product_flag + "&debug=" + StrDatJG + "&banben=" + WindowsName+ "&ActivationType=Server", 60000);
                     }
                     else
                     {
-                        APIurl1 = CommonUtils.GetHttpResponse(ActivationResult_API_Url + "&account=" + TextBox_UserName.Text + "&mac=" + mac + "&ip=" + ip + "&status=" + status + "&product_flag=" + product_flag + "&debug=" + StrDatJG + "&banben=" + WindowsName + "&ActivationType=Windows", 60000);
+                        api_result = CommonUtils.GetHttpResponse(ActivationResult_API_Url + "&account=" + TextBox_UserName.Text + "&mac=" + mac + "&ip=" + ip + "&status=" + status + "&product_flag=" + product_flag + "&debug=" + StrDatJG + "&banben=" + WindowsName + "&ActivationType=Windows", 60000);
                     }
-                    if (!string.IsNullOrEmpty(APIurl1))
+                    if (!string.IsNullOrEmpty(api_result))
                     {
                         Button_Windows.Enabled = true;
-                        var api_msg = CommonUtils.GetAPI_JieGuo(APIurl1, "msg");
-                        var api_code = CommonUtils.GetAPI_JieGuo(APIurl1, "code");
+                        var api_msg = CommonUtils.GetAPI_JieGuo(api_result, "msg");
+                        var api_code = CommonUtils.GetAPI_JieGuo(api_result, "code");
                         if (api_code == "1")
                         {
                             CommonUtils.Log("JiHuo_Windows：计数平台返回成功");
@@ -1031,41 +1031,41 @@ namespace MELVINO
                     return "激活失败，\r\nKMS服务器地址无效";
                 }
 
-                string s_type = string.Empty;
+                string product_flag = string.Empty;
 
                 // 2019 is tested before 2016, 2013 and 2010, and 2021/2024 after them. A name
-                // holding several years takes the first match; no match leaves s_type empty.
+                // holding several years takes the first match; no match leaves product_flag empty.
                 if (CommonUtils.OfficeVersionName.Contains("2019"))
                 {
-                    s_type = "23";
+                    product_flag = "23";
                 }
                 else if (CommonUtils.OfficeVersionName.Contains("2016"))
                 {
-                    s_type = "22";
+                    product_flag = "22";
                 }
                 else if (CommonUtils.OfficeVersionName.Contains("2013"))
                 {
-                    s_type = "21";
+                    product_flag = "21";
                 }
                 else if (CommonUtils.OfficeVersionName.Contains("2010"))
                 {
-                    s_type = "20";
+                    product_flag = "20";
                 }
                 else if (CommonUtils.OfficeVersionName.Contains("2021"))
                 {
-                    s_type = "24";
+                    product_flag = "24";
                 }
                 else if (CommonUtils.OfficeVersionName.Contains("2024"))
                 {
-                    s_type = "25";
+                    product_flag = "25";
                 }
 
                 HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(ActivationResult_API_Url);
-                string KMS_IP = objRequest.Address.DnsSafeHost; // 校验身份平台API  IP 地址
-                int KMS_Port1 = objRequest.Address.Port; // 端口号
+                string Platform_IP = objRequest.Address.DnsSafeHost; // 校验身份平台API  IP 地址
+                int Platform_Port = objRequest.Address.Port; // 端口号
 
                 //判断是否能访问API计数统计接口
-                bool Ping_Server_Result = CommonUtils.ConnectToServer(KMS_IP, KMS_Port1);
+                bool Ping_Server_Result = CommonUtils.ConnectToServer(Platform_IP, Platform_Port);
                 if (Ping_Server_Result == true)
                 {
                     // ToUpper is applied to the whole path, not just the file name. The directory
@@ -1094,22 +1094,22 @@ namespace MELVINO
                             // Keeps only the line that begins with "ERROR CODE:". That line is
                             // passed to ErryCode_Translate, and the comparisons below assume the
                             // translated text is the bare code.
-                            string jj = Cmd_Result_JiHuo.Remove(0, Cmd_Result_JiHuo.IndexOf("ERROR CODE:"));
-                            if (jj.Contains("\r\n"))
+                            string error_code = Cmd_Result_JiHuo.Remove(0, Cmd_Result_JiHuo.IndexOf("ERROR CODE:"));
+                            if (error_code.Contains("\r\n"))
                             {
-                                jj = jj.Remove(jj.IndexOf("\r\n"));
+                                error_code = error_code.Remove(error_code.IndexOf("\r\n"));
                             }
-                            jj = CommonUtils.ErryCode_Translate(jj);
-                            jg = "激活失败。" + jj;
-                            Cmd_Result_JiHuo = "激活失败。\r\n" + jj;
+                            error_code = CommonUtils.ErryCode_Translate(error_code);
+                            jg = "激活失败。" + error_code;
+                            Cmd_Result_JiHuo = "激活失败。\r\n" + error_code;
                             status = "0";
                             // Key retrieval happens only for 0xC004F017 and only when
-                            // ActivationgetKey_Url is set. s_type picks the product key.
+                            // ActivationgetKey_Url is set. product_flag picks the product key.
                             if (!string.IsNullOrEmpty(ActivationgetKey_Url))
                             {
-                                if (jj == "0xC004F017")
+                                if (error_code == "0xC004F017")
                                 {
-                                    var APIUrl = ActivationgetKey_Url + "product_flag=" + s_type;
+                                    var APIUrl = ActivationgetKey_Url + "product_flag=" + product_flag;
                                     var getKeyResult = CommonUtils.GetHttpResponse(APIUrl, 60000);
 
                                     if (getKeyResult != "")
@@ -1132,14 +1132,14 @@ namespace MELVINO
                                                 if (Cmd_Result_JiHuo.Contains("ERROR CODE:"))
                                                 {
 
-                                                    jj = Cmd_Result_JiHuo.Remove(0, Cmd_Result_JiHuo.IndexOf("ERROR CODE:"));
-                                                    if (jj.Contains("\r\n"))
+                                                    error_code = Cmd_Result_JiHuo.Remove(0, Cmd_Result_JiHuo.IndexOf("ERROR CODE:"));
+                                                    if (error_code.Contains("\r\n"))
                                                     {
-                                                        jj = jj.Remove(jj.IndexOf("\r\n"));
+                                                        error_code = error_code.Remove(error_code.IndexOf("\r\n"));
                                                     }
-                                                    jj = CommonUtils.ErryCode_Translate(jj);
-                                                    jg = "激活失败。" + jj;
-                                                    Cmd_Result_JiHuo = "激活失败。\r\n" + jj;
+                                                    error_code = CommonUtils.ErryCode_Translate(error_code);
+                                                    jg = "激活失败。" + error_code;
+                                                    Cmd_Result_JiHuo = "激活失败。\r\n" + error_code;
                                                     status = "0";
                                                 }
                                                 else
@@ -1156,7 +1156,7 @@ namespace MELVINO
                             }
 
                             // 0xC004F038 is treated as success, matching the Windows path.
-                            if (jj == "0xC004F038")
+                            if (error_code == "0xC004F038")
                             {
                                 jg = "当前Office已被成功激活";
                                 Cmd_Result_JiHuo = "当前Office已被成功激活";
@@ -1171,7 +1171,7 @@ namespace MELVINO
                         }
 
                         //访问API接口统计本次激活结果
-                        string url = ActivationResult_API_Url + "&account=" + TextBox_UserName.Text + "&mac=" + mac + "&ip=" + ip + "&status=" + status + "&product_flag=" + s_type + "&debug=" + jg + "&banben=" + CommonUtils.OfficeVersionName + "&ActivationType=Office";
+                        string url = ActivationResult_API_Url + "&account=" + TextBox_UserName.Text + "&mac=" + mac + "&ip=" + ip + "&status=" + status + "&product_flag=" + product_flag + "&debug=" + jg + "&banben=" + CommonUtils.OfficeVersionName + "&ActivationType=Office";
                         CommonUtils.Log("url:" + url);
                         string api_result = CommonUtils.GetHttpResponse(url, 60000);
                         // An empty reply from the counting API replaces the activation result with
