@@ -303,11 +303,11 @@ namespace MELVINO
             string result = "";
             try
             {
-                string workDirector = String.Format(@"D:\BizMap\");
+                string workDirector = @"D:\BizMap\";
                 p = new Process();
                 p.StartInfo.WorkingDirectory = workDirector;
                 p.StartInfo.FileName = workDirector + "test.bat";
-                p.StartInfo.Arguments = String.Format("10");
+                p.StartInfo.Arguments = "10";
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.RedirectStandardOutput = true;
                 p.Start();
@@ -320,7 +320,7 @@ namespace MELVINO
             }
             catch (Exception e)
             {
-                Console.WriteLine("Exception Occurred :{0},{1}", e.Message, e.StackTrace.ToString());
+                Console.WriteLine("Exception Occurred :{0},{1}", e.Message, e.StackTrace);
             }
             return result;
         }

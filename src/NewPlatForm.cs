@@ -395,7 +395,7 @@ namespace MELVINO
                             //获取到Office的VBS激活文件路径
                             string Office_OSPP_VBS = Office_Message_OSPP[1];
                             string Activation_Result = "";
-                            FileInfo fi = new FileInfo(@Office_OSPP_VBS);
+                            FileInfo fi = new FileInfo(Office_OSPP_VBS);
                             // -1 attributes mean the OSPP.VBS path from the Office lookup does not
                             // exist.
                             if (fi.Attributes.ToString() != "-1")
