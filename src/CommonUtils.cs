@@ -579,13 +579,12 @@ namespace MELVINO
         /// <returns>返回数组，0代表是否成功，1代表操作结果</returns>
         public static string[] Get_OfficeOSPPVBS_FilePath()
         {
-            RegistryKey ComponentsKey = Registry.LocalMachine;
             string key = string.Empty;
 
             try
             {
                 key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Components";
-                ComponentsKey = ComponentsKey.OpenSubKey(key);
+                RegistryKey ComponentsKey = Registry.LocalMachine.OpenSubKey(key);
                 string[] subkeyNames = ComponentsKey.GetSubKeyNames();
                 // Walks the component keys from last to first and stops at the first value naming
                 // OSPP.VBS whose attributes do not read as -1.
